@@ -256,7 +256,7 @@ namespace ZendeRo.ObbeZaCommand
         /// Declared after the Format property that reads it; field order does not matter, and the
         /// default here is what Format returns before any set.
         /// </summary>
-        private SMSFormat _format = SMSFormat.StandardEnglish;
+        private SMSFormat _format = SMSFormat.StandardASCII;
 
         public event PropertyChangedEventHandler PropertyChanged;
     }
