@@ -1,4 +1,6 @@
 using System.Diagnostics;
+using System.IO;
+using System.Reflection;
 using System.Windows;
 using System.Windows.Documents;
 
@@ -12,6 +14,12 @@ namespace ZendeRo.About
         public AboutWindow()
         {
             InitializeComponent();
+
+            // The build time is the last write time of the executable.
+            Assembly assembly = Assembly.GetExecutingAssembly();
+            ViewModule.Version = assembly.GetName().Version.ToString();
+            ViewModule.FileVersion = FileVersionInfo.GetVersionInfo(assembly.Location).FileVersion;
+            ViewModule.CompileTime = File.GetLastWriteTime(assembly.Location).ToString();
         }
 
         private void ButtonOK_Click(object sender, RoutedEventArgs e)
@@ -30,6 +38,7 @@ namespace ZendeRo.About
 
         private void Hyperlink_Click_Send_Email(object sender, RoutedEventArgs e)
         {
+            Process.Start(new ProcessStartInfo("mailto:feedback@project.example"));
         }
     }
 }

@@ -286,11 +286,8 @@ namespace ZendeRo.Common
                             returnStr = utf32.GetString(srcBytes);
                             break;
                         case "GB2312":
-                            Encoding gb = Encoding.GetEncoding("gb2312");
-                            byteCnt = (utf8Bytes.Length / 2) * 2;
-                            srcBytes = new byte[byteCnt];
-                            Memcpy(utf8Bytes, ref srcBytes, byteCnt);
-                            returnStr = gb.GetString(srcBytes);
+                            // ASCII stays one byte in GB2312, so every byte is decoded.
+                            returnStr = Encoding.GetEncoding("gb2312").GetString(utf8Bytes);
                             break;
                     }
                 }

@@ -585,8 +585,8 @@ namespace ZendeRo.PDUCoder
             {
                 SCALen--;
 
-                // 获取短信中心号码
-                if (!Substring(pdu, ref SCANumber, start, SCALen * 2))
+                // 获取短信中心号码（跳过号码类型）
+                if (!Substring(pdu, ref SCANumber, start + 2, SCALen * 2))
                 {
                     return false;
                 }
@@ -1197,11 +1197,11 @@ namespace ZendeRo.PDUCoder
             // pid
             string pid = "00";
 
-            // 第一字节, [是否状态报告][是否长短信]0001
+            // 第一字节, 0[是否长短信][是否状态报告]00001
             byte firstByte = 0x01;
             if (needReport)
             {
-                firstByte |= 0x80;
+                firstByte |= 0x20;
             }
             if (longSMSTotal > 0)
             {
