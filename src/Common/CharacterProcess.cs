@@ -366,6 +366,7 @@ namespace ZendeRo.Common
         public static int GsmEncode7Bit(ref byte[] ascii, ref byte[] gsm)
         {
             int i, j, tmp;
+            int n = 0; //已编码的字符数
             byte SrcPre = 0x00; //用于记录前一个字节的剩余高位 
             int nDestLen;
             int nSrcLen = ascii.Length; //原始数据长度    
@@ -373,35 +374,36 @@ namespace ZendeRo.Common
             i = 0; j = 0;
             while (i < nSrcLen)
             {
-                // tmp is the position within each group of 8 septets. The first septet of a group
-                // is only held; each later one fills the free top bits of the previous one.
-                tmp = i & 7;
-                // Unsupported characters are skipped but still advance i, so packing phase is
-                // counted over the original indexes, including the skipped ones.
+                // Unsupported characters are dropped and do not count towards the packing phase.
                 if (IsGSMUnspportChar(ascii[i]))
                 {
                     //GSM中不支持其他字符
                     ++i;
                     continue;
                 }
+                // tmp is the position within each group of 8 septets. The first septet of a group
+                // is only held; each later one fills the free top bits of the previous one.
+                tmp = n & 7;
+                byte septet = ConvertASCIIToGSM(ascii[i]);
 
                 if (tmp == 0)    //判断是否为8的倍数，8个字符转化为7个字节之后剩下一个字节补充在下一个7字节之后
                 {
-                    SrcPre = ascii[i];
+                    SrcPre = septet;
                 }
                 else
                 {
                     // Worked example for "hi" (0x68, 0x69): i=1 gives (0x69<<7)+0x68, whose low
                     // byte is 0xE8, and the carry is 0x69>>1, which is 0x34. The output is E8 34.
-                    gsm[j] = (byte)((ascii[i] << (8 - tmp)) + SrcPre);  //temp + SrcPre 正好合成一个字节
-                    SrcPre = (byte)(ascii[i] >> tmp);       //存储剩余的字符位
+                    gsm[j] = (byte)((septet << (8 - tmp)) + SrcPre);  //temp + SrcPre 正好合成一个字节
+                    SrcPre = (byte)(septet >> tmp);       //存储剩余的字符位
                     ++j;
                 }
                 ++i;
+                ++n;
             }
 
             // Any leftover high bits from a partial group go out as one final byte.
-            tmp = i & 7;
+            tmp = n & 7;
             nDestLen = j;
             if (tmp != 0)
             {
@@ -428,8 +430,8 @@ namespace ZendeRo.Common
             for (n = 0; n < nSrcLength; n++)
             {
                 // Each input byte gives one septet: the bits carried from the last byte, plus this
-                // byte shifted by the phase, masked to 7 bits.
-                ascii[nDest] = (byte)(((gsm[n] << nphase) | Nrest) & 0x7f);
+                // byte shifted by the phase, masked to 7 bits and mapped back to ASCII.
+                ascii[nDest] = ConvertGSMToASCII((byte)(((gsm[n] << nphase) | Nrest) & 0x7f));
                 Nrest = (byte)(gsm[n] >> (7 - nphase));
                 ++nDest;
                 ++nphase;
@@ -465,7 +467,7 @@ namespace ZendeRo.Common
             {
                 // This is the same unpacking as the overload above, but it reads from index start.
                 // nSrcLength is an end index, not a count.
-                ascii[nDest] = (byte)(((gsm[n] << nphase) | Nrest) & 0x7f);
+                ascii[nDest] = ConvertGSMToASCII((byte)(((gsm[n] << nphase) | Nrest) & 0x7f));
                 Nrest = (byte)(gsm[n] >> (7 - nphase));
                 ++nDest;
                 ++nphase;

@@ -909,7 +909,7 @@ namespace ZendeRo.PDUCoder
             else
             {
                 // 直接转换为Hex
-                byte[] contentByteUD = System.Text.Encoding.GetEncoding("unicodeFFFE").GetBytes(smsContent);
+                byte[] contentByteUD = isHexContent ? CharacterProcess.HexStringToBytes(smsContent) : System.Text.Encoding.GetEncoding("unicodeFFFE").GetBytes(smsContent);
 
                 // 判断是否多条长短信
                 if (contentByteUD.Length > 140)
