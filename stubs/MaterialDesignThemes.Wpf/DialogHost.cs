@@ -95,6 +95,8 @@ namespace MaterialDesignThemes.Wpf
             host._closingHandler = closingEventHandler;
             host.DialogContent = content;
             host.IsOpen = true;
+            // The dialog's buttons ask again whether CloseDialogCommand can run, now that they are in the host.
+            CommandManager.InvalidateRequerySuggested();
             openedEventHandler?.Invoke(host, new DialogOpenedEventArgs());
             return host._result.Task;
         }

@@ -86,13 +86,14 @@ namespace MaterialDesignThemes.Wpf
         {
             _timer.Stop();
             object message = MessageQueue?.Dequeue();
+            // SetCurrentValue keeps the binding to the caller's flag.
             if (message == null)
             {
-                IsActive = false;
+                SetCurrentValue(IsActiveProperty, false);
                 return;
             }
             Content = message;
-            IsActive = true;
+            SetCurrentValue(IsActiveProperty, true);
             _timer.Start();
         }
     }
