@@ -72,7 +72,6 @@ namespace MaterialDesignThemes.Wpf
             if (newQueue != null)
             {
                 newQueue.Enqueued += OnEnqueued;
-                OnEnqueued();
             }
         }
 
