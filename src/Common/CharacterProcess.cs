@@ -118,13 +118,11 @@ namespace ZendeRo.Common
                     string hexAfterTrim = Regex.Replace(hexString, @"\s", "");
 
                     byte[] returnBytes;
-                    // This checks the untrimmed length, so " A" (two characters) takes the
-                    // single-byte path, and Convert.ToByte then sees the space and throws, which
-                    // the catch turns into null.
-                    if (hexString.Length <= 2)
+                    // One or two digits, whitespace aside, give one byte, so " A" gives 0x0A.
+                    if (hexAfterTrim.Length <= 2)
                     {
                         returnBytes = new byte[1];
-                        returnBytes[0] = Convert.ToByte(hexString, 16);
+                        returnBytes[0] = Convert.ToByte(hexAfterTrim, 16);
                     }
                     else
                     {
@@ -437,8 +435,9 @@ namespace ZendeRo.Common
                 ++nphase;
 
                 // After 7 input bytes the carry holds a whole 8th septet, so one extra character
-                // is emitted. 7 bytes give 8 characters.
-                if (nphase == 7)
+                // is emitted. 7 bytes give 8 characters, except when the carry of the last byte is
+                // zero: that is the padding after 7 characters, not an '@'.
+                if (nphase == 7 && (Nrest != 0 || n < nSrcLength - 1))
                 {
                     ascii[nDest] = ConvertGSMToASCII(Nrest);
                     ++nDest;
@@ -471,7 +470,7 @@ namespace ZendeRo.Common
                 Nrest = (byte)(gsm[n] >> (7 - nphase));
                 ++nDest;
                 ++nphase;
-                if (nphase == 7)
+                if (nphase == 7 && (Nrest != 0 || n < nSrcLength - 1))
                 {
                     ascii[nDest] = ConvertGSMToASCII(Nrest);
                     ++nDest;
@@ -509,8 +508,7 @@ namespace ZendeRo.Common
         public static string BytesToHexString(byte[] bytes, int len)
         {
             string returnStr = "";
-            // bytes is dereferenced here, before the null check below, so a null array throws.
-            int curLen = bytes.Length >= len ? len : bytes.Length;
+            int curLen = (bytes == null || bytes.Length >= len) ? len : bytes.Length;
             
             if (bytes != null)
             {
@@ -531,7 +529,7 @@ namespace ZendeRo.Common
         public static string BytesToHexString(byte[] bytes, int len, bool isAddSpace)
         {
             string returnStr = "";
-            int curLen = bytes.Length >= len ? len : bytes.Length;
+            int curLen = (bytes == null || bytes.Length >= len) ? len : bytes.Length;
 
             if (bytes != null)
             {

@@ -28,19 +28,18 @@ namespace ZendeRo.Common
             return BitConverter.ToUInt32(byts, 0);
         }
         
-        //对偶数长度的数据.
+        //奇数长度的数据末尾补一个0字节.
         private static ushort _Checksum(byte[] data)
         {
             // Internet checksum: the ones' complement of the sum of big-endian 16-bit words.
-            // Odd-length input returns 0 without summing. Example: words 0x4500 and 0x0073 sum to
-            // 0x4573, giving 0xBA8C.
+            // Example: words 0x4500 and 0x0073 sum to 0x4573, giving 0xBA8C.
             uint cksum = 0;
             uint idx = 0;
 
             if (data.Length % 2 != 0)
-                return 0;
+                cksum = (uint)data[data.Length - 1] << 8;
 
-            for (; idx < data.Length; idx += 2)
+            for (; idx + 1 < data.Length; idx += 2)
             {
                 cksum += ((uint)(data[idx]) << 8 & 0xff00) | (uint)(data[idx + 1] & 0xff);
             }
@@ -263,7 +262,7 @@ namespace ZendeRo.Common
             }
             
             strOut = "IP:\r\n";
-            strOut += String.Format("\t\b" + "协议版本： IPV{0:d}\r\n\t\b" + "首部长度： {1:d} 字\r\n\t\b" + "服务类型： {2:d}\r\n", (u32 >> 12) & 0x0f, (u32 >> 8) & 0x0f, u32 & 0x0f);
+            strOut += String.Format("\t\b" + "协议版本： IPV{0:d}\r\n\t\b" + "首部长度： {1:d} 字\r\n\t\b" + "服务类型： {2:d}\r\n", (u32 >> 12) & 0x0f, (u32 >> 8) & 0x0f, u32 & 0xff);
             u32 = _ntohs(ipHeader.TotalLen);
             strOut += String.Format("\t\b" + "总长度： {0:d} 字节\r\n", u32);
             u32 = _ntohs(ipHeader.ID);

@@ -52,6 +52,9 @@ namespace ZendeRo.Tests
         {
             Assert.Equal("E8329BFD4697D9", CharacterProcess.EncodeTextToHexString("hellohel", "GSM"));
             Assert.Equal("hellohel", CharacterProcess.DecodeHexString2Text("E8329BFD4697D9", "GSM"));
+            // Seven characters also take seven bytes; the zero bits after them are no '@'.
+            Assert.Equal("E8329BFD469701", CharacterProcess.EncodeTextToHexString("hellohe", "GSM"));
+            Assert.Equal("hellohe", CharacterProcess.DecodeHexString2Text("E8329BFD469701", "GSM"));
         }
 
         [Fact]

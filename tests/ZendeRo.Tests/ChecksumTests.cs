@@ -73,6 +73,11 @@ namespace ZendeRo.Tests
             Assert.Contains("目的端口： 80", result);
             Assert.Contains("标志： SYN=1; ACK=1; ", result);
             Assert.Contains("\t\b校验和： 0x6B46", result);
+
+            // One payload byte: the odd segment is summed with a zero byte after it.
+            string odd = Parse("450000291C46400040060A870A0000010A000002" + "3039005000000001000000005018FFFF2A3F000041");
+            Assert.Contains("\t\b校验和： 0x2A3F", odd);
+            Assert.Contains("1字节数据：\r\n41", odd);
         }
 
         [Fact]
