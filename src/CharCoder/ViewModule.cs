@@ -299,10 +299,11 @@ namespace ZendeRo.CharCoder
                     sb.Append(",");
             }
 
-            // A single leftover digit is written as its own byte with a leading zero.
+            // A single leftover digit is written as its own byte with a leading zero; the loop has
+            // already written the comma before it.
             if (index < hex.Length)
             {
-                sb.Append(",0x0");
+                sb.Append("0x0");
                 sb.Append(hex.Substring(index, 1));
             }
 
@@ -330,9 +331,9 @@ namespace ZendeRo.CharCoder
                 index += 2; //beyond "0x"
 
                 string strHex = "";
-                // An element runs from after "0x" up to the next comma, or to the end of the text.
-                // Whatever lies between is copied as is.
-                int idxComma = strRemain.IndexOf(",");
+                // An element runs from after "0x" up to the next comma after it, or to the end of
+                // the text. Whatever lies between is copied as is.
+                int idxComma = strRemain.IndexOf(",", index);
                 if (idxComma < 0)
                 {
                     strHex = strRemain.Substring(index, strRemain.Length - index);

@@ -30,6 +30,7 @@ namespace ZendeRo.CharCoder
 
         public View(ItemBinding binding)
         {
+            InitializeComponent();
             _binding = binding;
             this.DataContext = ViewModule;
         }
@@ -748,6 +749,7 @@ namespace ZendeRo.CharCoder
                 if (string.IsNullOrEmpty(ViewModule.Output))
                 {
                     ViewModule.Output = output;
+                    ShowSnackBarMessage(clientName + "已转为C数组，请在输出框查看！");
                 }
                 else if (!ViewModule.Output.Contains(output))
                 {

@@ -58,8 +58,9 @@ namespace ZendeRo.Checksum
             {
                 //Get Data of text be pastted
                 string strPaste = (string)e.DataObject.GetData(typeof(string));
-                //Filter inputed characters,allow Hex character only
-                if ((!Common.CharacterProcess.IsHexNumber(strPaste)) || strPaste.Length > 16)
+                TextBox textBox = (TextBox)sender;
+                //Filter inputed characters,allow Hex character only, and no more than 16 characters after pasting
+                if ((!Common.CharacterProcess.IsHexNumber(strPaste)) || textBox.Text.Length - textBox.SelectionLength + strPaste.Length > 16)
                 {
                     PopupTips.PlacementTarget = (TextBox)sender;
                     PopupTips.IsOpen = true;
@@ -88,19 +89,10 @@ namespace ZendeRo.Checksum
             // e.Text.
             string text = textBox.Text;//Saved current text
 
-            //Filter non-hex input
-            if (!Common.CharacterProcess.IsHexNumber(e.Text) || text.Length > 16)
+            //Filter non-hex input, and input that would make the text longer than 16 characters
+            if (!Common.CharacterProcess.IsHexNumber(e.Text) || text.Length - textBox.SelectionLength + e.Text.Length > 16)
             {
-                //Current inputed charactor was unavailable,used last content of texbox and restore cursour's index
-                if (text.Contains(e.Text))
-                {
-                    //Unavailable char must end of string
-                    textBox.Text = text.Remove(text.Length - e.Text.Length, e.Text.Length);
-                    // Moves the caret to the end after the text was rewritten, since assigning
-                    // Text resets the caret.
-                    textBox.SelectionStart = textBox.Text.Length;
-                }
-
+                //Current inputed charactor was unavailable; it was never inserted, so the text and cursor stay as they are
                 PopupTips.PlacementTarget = (TextBox)sender;
                 PopupTips.IsOpen = true;
                 // Marking the event handled stops the character from being inserted.
@@ -118,9 +110,10 @@ namespace ZendeRo.Checksum
         {
             int ploybits = Common.CRCUtil.CalculatPloyWidth(((TextBox)sender).Text);
             Common.DebugOutput.WriteLine("Ploy width:" + ploybits);
-            // Throws FormatException if BitWidth is not a decimal number, for example while the
-            // editable width box holds partial text.
-            if (ploybits > Convert.ToInt32(ViewModule.SelectedCRCSetting.BitWidth))
+            // Skipped while BitWidth is not a decimal number, for example while the editable width
+            // box is empty or holds partial text.
+            int bitWidth;
+            if (int.TryParse(ViewModule.SelectedCRCSetting.BitWidth, out bitWidth) && ploybits > bitWidth)
             {
                 // Only widens BitWidth to fit the polynomial, never narrows it; a result of 0 or
                 // less is raised to 1.

@@ -137,10 +137,10 @@ namespace ZendeRo.Checksum
                             DebugOutput.WriteLine("ReverseOut: " + selectedCRCSetting.ReverseOut);
 
                             var output = CRCUtil.CRC(CharacterProcess.HexStringToBytes(input), selectedCRCSetting.BitWidth, selectedCRCSetting.Ploy, selectedCRCSetting.INIT, selectedCRCSetting.XOROut, selectedCRCSetting.ReverseIn, selectedCRCSetting.ReverseOut);
-                            // The CRC result width is chosen from its value, not from the
-                            // configured bit width. A 16-bit CRC of 0x0012 is shown as one byte,
-                            // "12", with both byte orders the same.
-                            if (output <= 0xff)
+                            // The CRC result width follows the configured bit width, so a
+                            // 16-bit CRC of 0x0012 is shown as "0012", and "1200" big-endian.
+                            int bitWidth = Convert.ToInt32(selectedCRCSetting.BitWidth);
+                            if (bitWidth <= 8)
                             {
                                 ViewModule.OutHexLit = output.ToString("X2");
                                 ViewModule.OutHexBig = output.ToString("X2");
@@ -149,7 +149,7 @@ namespace ZendeRo.Checksum
                                 ViewModule.OutBinLit = Convert.ToString((long)output, 2);
                                 ViewModule.OutBinBig = Convert.ToString((long)output, 2);
                             }
-                            else if (output > 0xff && output <= 0xffff)
+                            else if (bitWidth <= 16)
                             {
                                 ushort num16 = (ushort)output;
                                 ViewModule.OutHexLit = num16.ToString("X4");
@@ -162,7 +162,7 @@ namespace ZendeRo.Checksum
                                 ViewModule.OutDecBig = num16.ToString("d");
                                 ViewModule.OutBinBig = Convert.ToString(num16, 2);
                             }
-                            else if (output > 0xffff && output <= 0xffffffff)
+                            else if (bitWidth <= 32)
                             {
                                 uint num32 = (uint)output;
                                 ViewModule.OutHexLit = num32.ToString("X8");
@@ -231,6 +231,7 @@ namespace ZendeRo.Checksum
                     MD5CryptoServiceProvider md5 = new MD5CryptoServiceProvider();
                     // The hash is taken over the decoded bytes, not the hex text.
                     var md5Score = md5.ComputeHash(CharacterProcess.HexStringToBytes(input));
+                    md5.Dispose();
                     string result = "";
                     foreach (var md5Score1 in md5Score)
                     {
