@@ -39,9 +39,9 @@ namespace ZendeRo.MessageDialog
         public static async void Show(string title, string msg, MessageButton button)
         {
             object control = null;
-            // OK, OKCapsule and Retry use the one-button dialog, OKCancelRetry the three-button
-            // dialog, and every other value the two-button dialog.
-            if (button == MessageButton.OK || button == MessageButton.OKCapsule || button == MessageButton.Retry)
+            // OK, OKCapsule, Retry and Cancel use the one-button dialog, OKCancelRetry the
+            // three-button dialog, and every other value the two-button dialog.
+            if (button == MessageButton.OK || button == MessageButton.OKCapsule || button == MessageButton.Retry || button == MessageButton.Cancel)
             {
                 control = new MessageDialogOneButton(title, msg, button);//材料设计中的消息对话框
             }
@@ -65,7 +65,7 @@ namespace ZendeRo.MessageDialog
         public static async void Show(string title, string msg, MessageButton button, DialogOpenedEventHandler openHandle)
         {
             object control = null;
-            if (button == MessageButton.OK || button == MessageButton.OKCapsule || button == MessageButton.Retry)
+            if (button == MessageButton.OK || button == MessageButton.OKCapsule || button == MessageButton.Retry || button == MessageButton.Cancel)
             {
                 control = new MessageDialogOneButton(title, msg, button);//材料设计中的消息对话框
             }
@@ -89,7 +89,7 @@ namespace ZendeRo.MessageDialog
         public static async void Show(string title, string msg, MessageButton button, DialogClosingEventHandler closeHandle)
         {
             object control = null;
-            if (button == MessageButton.OK || button == MessageButton.OKCapsule || button == MessageButton.Retry)
+            if (button == MessageButton.OK || button == MessageButton.OKCapsule || button == MessageButton.Retry || button == MessageButton.Cancel)
             {
                 control = new MessageDialogOneButton(title, msg, button);//材料设计中的消息对话框
             }
@@ -110,7 +110,7 @@ namespace ZendeRo.MessageDialog
         public static async void Show(string title, string msg, MessageButton button, DialogOpenedEventHandler openHandle, DialogClosingEventHandler closeHandle)
         {
             object control = null;
-            if (button == MessageButton.OK || button == MessageButton.OKCapsule || button == MessageButton.Retry)
+            if (button == MessageButton.OK || button == MessageButton.OKCapsule || button == MessageButton.Retry || button == MessageButton.Cancel)
             {
                 control = new MessageDialogOneButton(title, msg, button);//材料设计中的消息对话框
             }

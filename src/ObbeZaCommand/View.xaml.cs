@@ -279,6 +279,12 @@ namespace ZendeRo.ObbeZaCommand
             // PacketSMSCommand writes.
             while (!bodyFound && i < body.Length - 4)
             {
+                // A tag and its length need 8 hex digits before the CRC.
+                if (i + 8 > body.Length - 4)
+                {
+                    ShowSnackBarMessage("短信命令错误，无法解析！");
+                    return;
+                }
                 int tag = Convert.ToInt32(body.Substring(i, 4), 16);
                 i = i + 4;
                 int tlvLength = Convert.ToInt32(body.Substring(i, 4), 16);
@@ -298,6 +304,12 @@ namespace ZendeRo.ObbeZaCommand
                         }
                     case 0x8181:
                         {
+                            // The format takes one to four bytes.
+                            if (tlvLength < 1 || tlvLength > 4)
+                            {
+                                ShowSnackBarMessage("短信命令错误，无法解析！");
+                                return;
+                            }
                             format = Convert.ToInt32(body.Substring(i, tlvLength * 2), 16);
                             break;
                         }
