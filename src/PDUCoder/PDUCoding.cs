@@ -61,15 +61,16 @@ namespace ZendeRo.PDUCoder
                 line += PackageLine("SRR(状态报告要求)", ((octet & 0x20) >> 5) + ((octet & 0x20) == 0x20 ? "(需要)" : "(不需要)"));
                 line += PackageLine("VPF(有效期格式)", ((octet & 0x18) >> 3) + ((octet & 0x18) == 0x00 ? "(不提供)" : ((octet & 0x18) == 0x10 ? "(相对格式)" : ((octet & 0x18) == 0x18 ? "(绝对格式)" : "(保留)"))));
                 line += PackageLine("RD(是否拒绝重复消息)", ((octet & 0x4) >> 2) + ((octet & 0x4) == 0x4 ? "(拒绝)" : "(不拒绝)"));
-                line += PackageLine("MTI(消息类型指示符)", ((octet & 3) + ((octet & 3) == 0x01 ? "(提交)" : ((octet & 3) == 0x00 ? "(读出)" : ((octet & 3) == 0x10 ? "(状态报告)" : "")))));
+                line += PackageLine("MTI(消息类型指示符)", ((octet & 3) + ((octet & 3) == 0x01 ? "(提交)" : ((octet & 3) == 0x00 ? "(读出)" : ((octet & 3) == 0x02 ? "(状态报告)" : "")))));
             }
             else
             {
                 line += PackageLine("RP(回复路径)", (((octet & 0x80) >> 7) + ((octet & 0x80) == 0x80 ? "(设置回复路径)" : "(没有设置回复路径)")));
                 line += PackageLine("UDHI(用户数据头标示)", ((octet & 0x40) >> 6) + ((octet & 0x40) == 0x40 ? "(包含用户数据头)" : "(不包含用户数据头)"));
                 line += PackageLine("SRI(状态报告标示)", ((octet & 0x20) >> 5) + ((octet & 0x20) == 0x20 ? "(需要)" : "(不需要)"));
-                line += PackageLine("MMS(更多消息)", ((octet & 0x4) >> 2) + ((octet & 0x4) == 0x2 ? "(有)" : "(无)"));
-                line += PackageLine("MTI(消息类型指示符)", ((octet & 3) + ((octet & 3) == 0x01 ? "(提交)" : ((octet & 3) == 0x00 ? "(读出)" : ((octet & 3) == 0x10 ? "(状态报告)" : "")))));
+                // MMS为0表示短信中心还有更多消息等待发送，为1表示没有
+                line += PackageLine("MMS(更多消息)", ((octet & 0x4) >> 2) + ((octet & 0x4) == 0x0 ? "(有)" : "(无)"));
+                line += PackageLine("MTI(消息类型指示符)", ((octet & 3) + ((octet & 3) == 0x01 ? "(提交)" : ((octet & 3) == 0x00 ? "(读出)" : ((octet & 3) == 0x02 ? "(状态报告)" : "")))));
             }
             return line;
         }
@@ -414,15 +415,15 @@ namespace ZendeRo.PDUCoder
             }
             start += 2;
 
-            // VP
+            // VP：相对格式1个字节，绝对格式及增强格式7个字节
             string vp = "无";
             if (IsHaveVP(firstOctet))
             {
-                if (!Substring(pdu, ref vp, start, 2))
+                if (!Substring(pdu, ref vp, start, (firstOctet & 0x18) == 0x10 ? 2 : 14))
                 {
                     return false;
                 }
-                start += 2;
+                start += vp.Length;
             }
 
             // 获取短信内容
@@ -528,15 +529,15 @@ namespace ZendeRo.PDUCoder
             }
             start += 2;
 
-            // VP
+            // VP：相对格式1个字节，绝对格式及增强格式7个字节
             string vp = "无";
             if (IsHaveVP(firstOctet))
             {
-                if (!Substring(pdu, ref vp, start, 2))
+                if (!Substring(pdu, ref vp, start, (firstOctet & 0x18) == 0x10 ? 2 : 14))
                 {
                     return false;
                 }
-                start += 2;
+                start += vp.Length;
             }
 
             // 获取短信内容

@@ -80,20 +80,24 @@ namespace ZendeRo.PDUCoder
             if (e.DataObject.GetDataPresent(typeof(String)))
             {
                 string clipboard = (string)e.DataObject.GetData(typeof(string));
+                TextBox tb = (TextBox)sender;
+                // The box's text without the selection that the paste replaces
+                string rest = tb.Text.Remove(tb.SelectionStart, tb.SelectionLength);
                 if (clipboard.Length > 0)
                 {
-                    // A leading "+" is allowed once; only the rest must be digits, so "+8613800"
-                    // passes and "8+6" is refused.
+                    // A leading "+" is allowed once, at the start of the box; only the rest must be
+                    // digits, so "+8613800" passes and "8+6" is refused. Digits are not pasted in
+                    // front of a "+".
                     if (clipboard.Substring(0, 1) == "+")
                     {
-                        if (!Common.CharacterProcess.IsNumberic(clipboard.Substring(1, clipboard.Length - 1)))
+                        if (!Common.CharacterProcess.IsNumberic(clipboard.Substring(1, clipboard.Length - 1)) || tb.SelectionStart != 0 || rest.Contains("+"))
                         {
                             ShowTips((UIElement)sender, "请输入数字，不超过20个字符");
                             e.CancelCommand();
                             return;
                         }
                     }
-                    else if (!Common.CharacterProcess.IsNumberic(clipboard))
+                    else if (!Common.CharacterProcess.IsNumberic(clipboard) || (tb.SelectionStart == 0 && rest.StartsWith("+")))
                     {
                         ShowTips((UIElement)sender, "请输入数字，不超过20个字符");
                         e.CancelCommand();
@@ -122,7 +126,8 @@ namespace ZendeRo.PDUCoder
             string tbStr = tb.Text;
             bool flag = false;
             // A "+" is accepted only at the caret start and only while the text has none yet;
-            // every other position accepts digits only.
+            // every other position accepts digits only, and nothing goes before a "+" that is
+            // not selected.
             if(tb.SelectionStart == 0)
             {
                 if (!tbStr.Contains("+"))
@@ -132,7 +137,7 @@ namespace ZendeRo.PDUCoder
                         flag = true;
                     }
                 }
-                else if(!Common.CharacterProcess.IsNumberic(e.Text))
+                else if(tb.SelectionLength == 0 || !Common.CharacterProcess.IsNumberic(e.Text))
                 {
                     flag = true;
                 }
@@ -146,8 +151,8 @@ namespace ZendeRo.PDUCoder
             {
                 ShowTips((UIElement)sender, "请输入数字，不超过20个字符");
                 PopupTips.IsOpen = true;
-                // Rejected input can already be in Text (a "+" typed by key), so the first copy of
-                // it is removed and the caret kept at that spot.
+                // Rejected input is not inserted; only a surplus "+" already in Text is removed and
+                // the caret kept at that spot.
                 int indexOf = tbStr.IndexOf(e.Text);
                 if (indexOf >= 0)
                 {
@@ -162,11 +167,6 @@ namespace ZendeRo.PDUCoder
                             tb.Text = tbStr.Remove(indexOf, e.Text.Length);
                             tb.SelectionStart = indexOf;
                         }
-                    }
-                    else
-                    {
-                        tb.Text = tbStr.Remove(indexOf, e.Text.Length);
-                        tb.SelectionStart = indexOf;
                     }
                 }
                 e.Handled = true;
@@ -185,6 +185,7 @@ namespace ZendeRo.PDUCoder
             {
                 ShowTips((UIElement)sender, "请输入数字，不超过20个字符");
                 e.Handled = true;
+                return;
             }
             TextBox tb = (TextBox)sender;
             //禁止在中间输入+字符
