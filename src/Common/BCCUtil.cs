@@ -10,8 +10,7 @@ namespace ZendeRo.Common
         {
             // XOR of all bytes, e.g. {0x01, 0x03} gives 0x02. At least one byte is needed, since
             // the first is read unconditionally.
-            byte bcc = 0;
-            bcc = data[0];
+            byte bcc = data[0];
             for (int i = 1; i < data.Length; i++)
             {
                 bcc ^= data[i];

@@ -18,9 +18,9 @@ namespace ZendeRo.Common
             byte temp = 0x00;
             for (int i = 0; i < 8; ++i)
             {
-                if ((data & ((byte)0x01 << i)) != 0)
+                if ((data & (0x01 << i)) != 0)
                 {
-                    temp |= (byte)((byte)0x01 << (7 - i));
+                    temp |= (byte)(0x01 << (7 - i));
                 }
             }
             return temp;
@@ -159,7 +159,7 @@ namespace ZendeRo.Common
             byte[] msk = new byte[8];
 
             crc[i.Length] = 0;//高位
-            i.CopyTo((Array)crc, 0);//低位
+            i.CopyTo(crc, 0);//低位
 
             int widthInt = Convert.ToInt32(width);
 

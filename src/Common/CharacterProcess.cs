@@ -163,7 +163,7 @@ namespace ZendeRo.Common
                 return "";
             }
 
-            byte[] utf8Bytes = null;
+            byte[] encodedBytes = null;
             // The GSM path accepts only 7-bit ASCII and packs it; any character above 127 makes
             // the whole result empty.
             if (codingName == "gsm" || codingName == "GSM")
@@ -182,11 +182,11 @@ namespace ZendeRo.Common
                 // outBytes is as long as the input. The packed output needs only about 7/8 of
                 // that, so it always fits.
                 int retLen = GsmEncode7Bit(ref asciiBytes, ref outBytes);
-                utf8Bytes = new byte[retLen];
+                encodedBytes = new byte[retLen];
 
                 for (int i = 0; i < retLen; ++i)
                 {
-                    utf8Bytes[i] = outBytes[i];
+                    encodedBytes[i] = outBytes[i];
                 }
             }
             else
@@ -199,14 +199,14 @@ namespace ZendeRo.Common
                 }
                 // codingName must be a name Encoding.GetEncoding accepts; an unknown name throws
                 // ArgumentException here, since there is no catch.
-                utf8Bytes = Encoding.GetEncoding(codingName).GetBytes(text);
+                encodedBytes = Encoding.GetEncoding(codingName).GetBytes(text);
             }
             
 
             StringBuilder builder = new StringBuilder();
-            for (int i = 0; i < utf8Bytes.Length; i++)
+            for (int i = 0; i < encodedBytes.Length; i++)
             {
-                builder.AppendFormat("{0:X2}", ((int)(utf8Bytes[i])));
+                builder.AppendFormat("{0:X2}", encodedBytes[i]);
             }
 
             return builder.ToString();
@@ -222,28 +222,28 @@ namespace ZendeRo.Common
         public static string DecodeHexString2Text(string hex, string codeName)
         {
             // Null from HexStringToBytes (bad or empty hex) makes this method return null.
-            byte[] utf8Bytes = HexStringToBytes(hex);
+            byte[] bytes = HexStringToBytes(hex);
             string returnStr = null;
 
-            if (utf8Bytes != null)
+            if (bytes != null)
             {
                 try
                 {
                     ASCIIEncoding ascii = new ASCIIEncoding();
-                    byte[] srcBytes = utf8Bytes;
+                    byte[] srcBytes = bytes;
                     int byteCnt = 0;
                     // Names are matched in upper case; an unlisted name leaves returnStr null.
                     switch (codeName.ToUpper())
                     {
                         case "ASCII":
-                            returnStr = ascii.GetString(utf8Bytes);
+                            returnStr = ascii.GetString(bytes);
                             break;
                         case "GSM":
                             // The hex character count is twice the byte count, and decoding yields
                             // at most about 8 characters per 7 bytes, so this buffer leaves room
                             // to spare.
                             srcBytes = new byte[hex.Length * 2];
-                            byteCnt = GsmDecode7bit(ref utf8Bytes, ref srcBytes, utf8Bytes.Length);
+                            byteCnt = GsmDecode7bit(ref bytes, ref srcBytes, bytes.Length);
                             byte[] tmp1 = new byte[byteCnt];
                             Memcpy(srcBytes, ref tmp1, byteCnt);
                             returnStr = ascii.GetString(tmp1);
@@ -255,37 +255,37 @@ namespace ZendeRo.Common
                             Encoding unicodeffe = Encoding.GetEncoding("unicodeFFFE");
                             // A trailing odd byte is dropped so the decoder sees only whole 2-byte
                             // units. For example, 5 bytes become 4.
-                            byteCnt = (utf8Bytes.Length / 2) * 2;
+                            byteCnt = (bytes.Length / 2) * 2;
                             srcBytes = new byte[byteCnt];
-                            Memcpy(utf8Bytes, ref srcBytes, byteCnt);
+                            Memcpy(bytes, ref srcBytes, byteCnt);
                             returnStr = unicodeffe.GetString(srcBytes);
                             break;
                         case "UTF-16":
                             Encoding utf16 = Encoding.GetEncoding("utf-16");
-                            byteCnt = (utf8Bytes.Length / 2) * 2;
+                            byteCnt = (bytes.Length / 2) * 2;
                             srcBytes = new byte[byteCnt];
-                            Memcpy(utf8Bytes, ref srcBytes, byteCnt);
+                            Memcpy(bytes, ref srcBytes, byteCnt);
                             returnStr = utf16.GetString(srcBytes);
                             break;
                         case "UTF-32BE":
                             Encoding utf32be = Encoding.GetEncoding("utf-32BE");
                             // Only whole 4-byte code units are kept. For example, 10 bytes become
                             // 8.
-                            byteCnt = (utf8Bytes.Length / 4) * 4;
+                            byteCnt = (bytes.Length / 4) * 4;
                             srcBytes = new byte[byteCnt];
-                            Memcpy(utf8Bytes, ref srcBytes, byteCnt );
+                            Memcpy(bytes, ref srcBytes, byteCnt );
                             returnStr = utf32be.GetString(srcBytes);
                             break;
                         case "UTF-32":
                             Encoding utf32 = Encoding.GetEncoding("utf-32");
-                            byteCnt = (utf8Bytes.Length / 4) * 4;
+                            byteCnt = (bytes.Length / 4) * 4;
                             srcBytes = new byte[byteCnt];
-                            Memcpy(utf8Bytes, ref srcBytes, byteCnt );
+                            Memcpy(bytes, ref srcBytes, byteCnt );
                             returnStr = utf32.GetString(srcBytes);
                             break;
                         case "GB2312":
                             // ASCII stays one byte in GB2312, so every byte is decoded.
-                            returnStr = Encoding.GetEncoding("gb2312").GetString(utf8Bytes);
+                            returnStr = Encoding.GetEncoding("gb2312").GetString(bytes);
                             break;
                     }
                 }
@@ -306,17 +306,17 @@ namespace ZendeRo.Common
         /// <returns></returns>
         public static byte ConvertASCIIToGSM(byte character)
         {
-            byte upperByte = character;
-            switch (upperByte)
+            byte converted = character;
+            switch (converted)
             {
                 // These cover the only three characters remapped between ASCII and the GSM default
                 // alphabet here: '$' is 0x02, '@' is 0x00 and '_' is 0x11. Every other byte passes
                 // through unchanged.
-                case 0x24: upperByte = 0x02; break;
-                case 0x40: upperByte = 0x00; break;
-                case 0x5F: upperByte = 0x11; break;
+                case 0x24: converted = 0x02; break;
+                case 0x40: converted = 0x00; break;
+                case 0x5F: converted = 0x11; break;
             }
-            return upperByte;
+            return converted;
         }
 
         /// <summary>
@@ -326,14 +326,14 @@ namespace ZendeRo.Common
         /// <returns></returns>
         public static byte ConvertGSMToASCII(byte character)
         {
-            byte upperByte = character;
-            switch (upperByte)
+            byte converted = character;
+            switch (converted)
             {
-                case 0x02: upperByte = 0x24; break;
-                case 0x00: upperByte = 0x40; break;
-                case 0x11: upperByte = 0x5F; break;
+                case 0x02: converted = 0x24; break;
+                case 0x00: converted = 0x40; break;
+                case 0x11: converted = 0x5F; break;
             }
-            return upperByte;
+            return converted;
         }
 
         /// <summary>
@@ -405,7 +405,7 @@ namespace ZendeRo.Common
             nDestLen = j;
             if (tmp != 0)
             {
-                gsm[nDestLen] = (byte)(SrcPre);   //最后一个字符的剩余高位填入数组
+                gsm[nDestLen] = SrcPre;   //最后一个字符的剩余高位填入数组
                 ++nDestLen;
             }
 

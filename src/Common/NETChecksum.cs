@@ -110,7 +110,7 @@ namespace ZendeRo.Common
         /// <returns>checksum</returns>
         public static ushort summing(byte[] data, UInt16 prior_cksum)
         {
-            uint cksum = (UInt32)prior_cksum; // checksum
+            uint cksum = prior_cksum; // checksum
             uint i = 0x0000;
             // Odd-length data returns 0, which silently discards prior_cksum.
             if (data.Length % 2 != 0)

@@ -89,7 +89,7 @@ namespace ZendeRo.Common
             tcpHeader.SrcPort = 0;
             DebugOutput.WriteBytes(data);
 
-            BytesStructConverter confByte = new BytesStructConverter();
+            BytesStructConverter converter = new BytesStructConverter();
 
             if ((null == data) || (20 > data.Length))
             {
@@ -107,7 +107,7 @@ namespace ZendeRo.Common
                 bufData = new byte[data.Length];
             }
             Array.Copy(data, bufData, data.Length);
-            tcpHeader = (TCPHeader)confByte.BytesToStruct(bufData, tcpHeader.GetType());
+            tcpHeader = (TCPHeader)converter.BytesToStruct(bufData, tcpHeader.GetType());
 
             // A zero source port is reported as a parse failure.
             if (0 == tcpHeader.SrcPort)
@@ -128,7 +128,7 @@ namespace ZendeRo.Common
             }
 
             //cksum tcp & converting endian
-            bufData = confByte.StructToBytes(ckSumHeader);
+            bufData = converter.StructToBytes(ckSumHeader);
             if(null == bufData)
             {
                 return strOut;
@@ -143,7 +143,7 @@ namespace ZendeRo.Common
             // a zero checksum field.
             cksum = tcpHeader.Checksum;
             tcpHeader.Checksum = 0;
-            bufData = confByte.StructToBytes(tcpHeader);
+            bufData = converter.StructToBytes(tcpHeader);
             if (null == bufData)
             {
                 return strOut;
@@ -211,9 +211,9 @@ namespace ZendeRo.Common
             byte[] bufIp = null;
             ushort checksum = 0;
             ushort cksum = 0;
-            ushort iLen = 0;
+            ushort protocol = 0;
             uint u32 = 0;
-            BytesStructConverter confByte = new BytesStructConverter();
+            BytesStructConverter converter = new BytesStructConverter();
             IPHeader ipHeader = new IPHeader();
             ipHeader.VerTOS = 0;
             
@@ -222,7 +222,7 @@ namespace ZendeRo.Common
                 return strOut;
             }
 
-            ipHeader = (IPHeader)confByte.BytesToStruct(data, ipHeader.GetType());
+            ipHeader = (IPHeader)converter.BytesToStruct(data, ipHeader.GetType());
             DebugOutput.WriteLine(string.Format("\r\nVerTos:{0:x}\r\nTotalLen:{1:X}\r\nID:{2:X}\r\nFlagOffset:{3:X}\r\nTTLProtocol{4:X}\r\nChecksum:{5:X}\r\nSrcAddr:{6:X}\r\nDstAddr:{7:X}\r\nOption:{8:X}\r\n",
                 ipHeader.VerTOS, ipHeader.TotalLen, ipHeader.ID, ipHeader.FlagOffset,ipHeader.TTLProtocol,ipHeader.Checksum,ipHeader.SrcAddr,ipHeader.DstAddr, ipHeader.Option));
             if (0 == ipHeader.VerTOS)
@@ -242,7 +242,7 @@ namespace ZendeRo.Common
             // The checksum is computed with its own field zeroed, and only over the real header
             // length rather than the whole struct.
             ipHeader.Checksum = 0;
-            bufOrg = confByte.StructToBytes(ipHeader);
+            bufOrg = converter.StructToBytes(ipHeader);
             if(null == bufOrg)
             {
                 return strOut;
@@ -273,7 +273,7 @@ namespace ZendeRo.Common
             u32 = _ntohs(ipHeader.TTLProtocol);
             strOut += String.Format("\t\b" + "生存时间： {0:d} \r\n\t\b" + "协议： {1:d}\r\n", (u32 >> 8) & 0xff, u32 & 0xff);
             // The protocol number picks the transport parser below; 6 is TCP.
-            iLen = (ushort)(u32 & 0xff);
+            protocol = (ushort)(u32 & 0xff);
 
             u32 = _ntohs(cksum);
             if (u32 != checksum)
@@ -305,7 +305,7 @@ namespace ZendeRo.Common
             Array.Copy(data, iHeader, bufIp, 0, data.Length - iHeader);
 
             //根据协议号发送到传输层解析
-            if (6 == iLen)
+            if (6 == protocol)
             {
                 // Only TCP is decoded further. Other protocols return the IP fields alone.
                 strOut = strOut + "\r\n" + _ParseTCP(bufIp, ipHeader);
