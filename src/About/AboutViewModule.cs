@@ -8,7 +8,7 @@ namespace ZendeRo.About
     /// </summary>
     public class AboutViewModule:INotifyPropertyChanged
     {
-        private string _verion = "";
+        private string _version = "";
         private string _fileVersion = "";
         private string _compileTime = "";
 
@@ -18,11 +18,11 @@ namespace ZendeRo.About
         {
             get
             {
-                return _verion;
+                return _version;
             }
             set
             {
-                _verion = value;
+                _version = value;
                 if(PropertyChanged != null)
                 {
                     PropertyChanged(this, new PropertyChangedEventArgs("Version"));

@@ -22,13 +22,13 @@ namespace ZendeRo.CharCoder
         /// </summary>
         private string _output;
 
-        private string _string = "";
+        private string _input = "";
         public string Input
         {
-            get { return this._string; }
+            get { return this._input; }
             set
             {
-                this._string = value;
+                this._input = value;
                 if (PropertyChanged != null)
                 {
                     PropertyChanged(this, new PropertyChangedEventArgs("Input"));
@@ -238,7 +238,7 @@ namespace ZendeRo.CharCoder
             switch (propertyName)
             {
                 case "Input":
-                    this._string = "";
+                    this._input = "";
                     break;
 
                 case "ASCII":

@@ -245,20 +245,20 @@ namespace ZendeRo.CharCoder
         }
 
         /// <summary>
-        /// Re-encodes text into every hex box except the one named by ignor, so the box the user is
+        /// Re-encodes text into every hex box except the one named by ignore, so the box the user is
         /// typing in keeps its text and caret. The names are .NET encoding names: "UNICODEFFFE" is
         /// big-endian UTF-16, "UTF-16" is little-endian, "UTF-32BE" is big-endian and "UTF-32" is
         /// little-endian.
         /// </summary>
-        private void SetCodingText(string text,string ignor)
+        private void SetCodingText(string text,string ignore)
         {
             //encode
             var CodingList = new List<string> { "ASCII", "GSM", "UTF-8", "UNICODEFFFE", "UTF-16", "UTF-32BE", "UTF-32", "GB2312" };
             foreach (var coding in CodingList)
             {
-                // ignor holds an encoding name, such as "UTF-16", not a box name. Pass "" to
+                // ignore holds an encoding name, such as "UTF-16", not a box name. Pass "" to
                 // refresh all eight boxes.
-                if (coding == ignor)
+                if (coding == ignore)
                     continue;
                 var hexString = CharacterProcess.EncodeTextToHexString(text, coding);
                 // Empty text clears every box, even if the encoder returned something for it. A
@@ -534,34 +534,32 @@ namespace ZendeRo.CharCoder
             //方法：计算最低控件底部坐标 + 自适应调整TextBoxOut高度 + 固定Input 高度 = 窗口底部坐标
             //实现：父控件没显式设置高度，所以不能直接根据父控件高度动态调整
             //       当自身高度到达最小值时，停止高度自适应；否则正常跟随父控件一起变化
-            var tOut2 = TextBoxOut;
-            Point p = new Point();
-            p = tOut2.TranslatePoint(p, this);
-            double tPos = p.Y;  //输出框左上角在窗口中的绝对坐标
-            double h1 = TextBoxOut.ActualHeight;
-            double h3 = TextBoxInput.ActualHeight;
-            double h2 = RootCard.ActualHeight;
-            double h4 = this.ActualHeight;
-            double h6 = RootCard.Padding.Bottom;
+            Point outputPoint = TextBoxOut.TranslatePoint(new Point(), this);
+            double outputY = outputPoint.Y;  //输出框左上角在窗口中的绝对坐标
+            double outputHeight = TextBoxOut.ActualHeight;
+            double inputHeight = TextBoxInput.ActualHeight;
+            double cardHeight = RootCard.ActualHeight;
+            double pageHeight = this.ActualHeight;
+            double cardPaddingBottom = RootCard.Padding.Bottom;
             // This reduces to RootCard height - TextBoxOut top - bottom padding + TextBoxInput
             // height. For example, 600 - 400 - 8 + 100 = 292.
-            double h5 = (h4 - tPos - h6) - (h4 - h2) + h3;
+            double height = (pageHeight - outputY - cardPaddingBottom) - (pageHeight - cardHeight) + inputHeight;
             // A floor of 80 keeps the boxes usable once the window is too small.
-            h5 = h5 < 80 ? 80 : h5;
+            height = height < 80 ? 80 : height;
 
-            DebugOutput.WriteLine("TextBoxOut在Window中的Y坐标: " + tPos.ToString());
-            DebugOutput.WriteLine("TextBoxOut实际高度: " + h1.ToString());
-            DebugOutput.WriteLine("TextBoxInput实际高度: " + h3.ToString());
-            DebugOutput.WriteLine("父控件RootCard实际高度: " + h2.ToString());
-            DebugOutput.WriteLine("Window实际高度: " + h4.ToString());
-            DebugOutput.WriteLine("父控件RootCard下边距: " + h6.ToString());
-            DebugOutput.WriteLine("实际可用高度: " + h5.ToString());
+            DebugOutput.WriteLine("TextBoxOut在Window中的Y坐标: " + outputY.ToString());
+            DebugOutput.WriteLine("TextBoxOut实际高度: " + outputHeight.ToString());
+            DebugOutput.WriteLine("TextBoxInput实际高度: " + inputHeight.ToString());
+            DebugOutput.WriteLine("父控件RootCard实际高度: " + cardHeight.ToString());
+            DebugOutput.WriteLine("Window实际高度: " + pageHeight.ToString());
+            DebugOutput.WriteLine("父控件RootCard下边距: " + cardPaddingBottom.ToString());
+            DebugOutput.WriteLine("实际可用高度: " + height.ToString());
 
             // With 292 available, the string box is capped at 146 and the output box at 292 - 100
             // = 192. If the string box is taller than the space, the output box falls back to
             // half.
-            TextBoxInput.MaxHeight = h5 / 2;
-            TextBoxOut.MaxHeight = h5 > h3 ? h5 - h3 : h5 / 2;
+            TextBoxInput.MaxHeight = height / 2;
+            TextBoxOut.MaxHeight = height > inputHeight ? height - inputHeight : height / 2;
             // NaN restores auto height, so each box grows with its content up to its MaxHeight.
             TextBoxInput.Height = Double.NaN;
             TextBoxOut.Height = Double.NaN;

@@ -34,11 +34,11 @@ namespace ZendeRo.Checksum
         /// Shares the caller's view model, so edits made in this view are visible to the caller
         /// after the dialog closes.
         /// </summary>
-        public CRCSettingView(CRCSettingViewModule viewModul)
+        public CRCSettingView(CRCSettingViewModule viewModule)
         {
             InitializeComponent();
 
-            ViewModule = viewModul;
+            ViewModule = viewModule;
             DataContext = ViewModule;
 
             ComboBoxModule.ItemsSource = ViewModule.CRCSettingList;
@@ -62,7 +62,7 @@ namespace ZendeRo.Checksum
                 //Filter inputed characters,allow Hex character only, and no more than 16 characters after pasting
                 if ((!Common.CharacterProcess.IsHexNumber(strPaste)) || textBox.Text.Length - textBox.SelectionLength + strPaste.Length > 16)
                 {
-                    PopupTips.PlacementTarget = (TextBox)sender;
+                    PopupTips.PlacementTarget = textBox;
                     PopupTips.IsOpen = true;
                     // Cancelling the command drops the whole paste; nothing is trimmed to the
                     // allowed part.
@@ -93,7 +93,7 @@ namespace ZendeRo.Checksum
             if (!Common.CharacterProcess.IsHexNumber(e.Text) || text.Length - textBox.SelectionLength + e.Text.Length > 16)
             {
                 //Current inputed charactor was unavailable; it was never inserted, so the text and cursor stay as they are
-                PopupTips.PlacementTarget = (TextBox)sender;
+                PopupTips.PlacementTarget = textBox;
                 PopupTips.IsOpen = true;
                 // Marking the event handled stops the character from being inserted.
                 e.Handled = true;
@@ -270,8 +270,8 @@ namespace ZendeRo.Checksum
     /// </summary>
     public class CRCParameterSetting : INotifyPropertyChanged
     {
-        private bool _reversIn = false;
-        private bool _reversOut = false;
+        private bool _reverseIn = false;
+        private bool _reverseOut = false;
         private string _module = "自定义";
         private string _bitWidth = "1";
         private string _ploy = "0";
@@ -284,8 +284,8 @@ namespace ZendeRo.Checksum
             this._ploy = ploy;
             this._init = init;
             this._xorOut = xor;
-            this._reversIn = reverseIn;
-            this._reversOut = reverseOut;
+            this._reverseIn = reverseIn;
+            this._reverseOut = reverseOut;
             this._module = module;
             // Custom is decided by exact match on the module name, so the custom entry's name and
             // this literal must stay identical.
@@ -368,11 +368,11 @@ namespace ZendeRo.Checksum
         {
             get
             {
-                return _reversIn;
+                return _reverseIn;
             }
             set
             {
-                _reversIn = value;
+                _reverseIn = value;
                 if (PropertyChanged != null)
                 {
                     PropertyChanged(this, new PropertyChangedEventArgs("ReverseIn"));
@@ -384,11 +384,11 @@ namespace ZendeRo.Checksum
         {
             get
             {
-                return _reversOut;
+                return _reverseOut;
             }
             set
             {
-                _reversOut = value;
+                _reverseOut = value;
                 if (PropertyChanged != null)
                 {
                     PropertyChanged(this, new PropertyChangedEventArgs("ReverseOut"));

@@ -230,14 +230,14 @@ namespace ZendeRo.Checksum
                 {
                     MD5CryptoServiceProvider md5 = new MD5CryptoServiceProvider();
                     // The hash is taken over the decoded bytes, not the hex text.
-                    var md5Score = md5.ComputeHash(CharacterProcess.HexStringToBytes(input));
+                    var hash = md5.ComputeHash(CharacterProcess.HexStringToBytes(input));
                     md5.Dispose();
                     string result = "";
-                    foreach (var md5Score1 in md5Score)
+                    foreach (var hashByte in hash)
                     {
                         // Each hash byte becomes two uppercase hex characters, so the 16-byte hash
                         // gives a 32-character string.
-                        result += $"{md5Score1:X2}";
+                        result += $"{hashByte:X2}";
                     }
 
                     ViewModule.OutMD5 = result;
@@ -254,7 +254,7 @@ namespace ZendeRo.Checksum
                         int length = Convert.ToInt32(input.Substring(10, 4), 16);
                         uint cmd = Convert.ToUInt32(input.Substring(0, 8), 16);
                         int inputLength = input.Substring(14).Length;
-                        if ((cmd & 0xFFFFFFFF) == 0xAA55AA55 || (cmd & 0xFFFFFFFF) == 0x55AA55AA)
+                        if (cmd == ObbeZaCommand.ObbeZaCommand.ReadHeader || cmd == ObbeZaCommand.ObbeZaCommand.WriteHeader)
                         {
                             // The length field counts payload bytes, so it must equal half the
                             // number of hex characters after offset 14. Example: length 0003 needs
@@ -262,7 +262,7 @@ namespace ZendeRo.Checksum
                             if (length * 2 == inputLength)
                             {
                                 ShowSnackBarMessage("输入Hex串是正确的" + cmd.ToString("X") + "命令，计算" + cmd.ToString("X") + "命令校验码！");
-                                if ((cmd & 0xFFFFFFFF) == 0xAA55AA55)
+                                if (cmd == ObbeZaCommand.ObbeZaCommand.ReadHeader)
                                     result = CharacterProcess.HexStringToBytes(input.Substring(0, 8) + input.Substring(10));
                                 else
                                     result = CharacterProcess.HexStringToBytes(input);
@@ -292,7 +292,7 @@ namespace ZendeRo.Checksum
                         ushort output = (ushort)CRCUtil.CRC(result, "16", "1021", "FFFF", "FFFF", true, true);
                         ViewModule.OutHexLit = output.ToString("X4");
                         ViewModule.OutDecLit = output.ToString("d");
-                        ViewModule.OutBinLit = Convert.ToString((ushort)output, 2);
+                        ViewModule.OutBinLit = Convert.ToString(output, 2);
                         output = (ushort)IPAddress.HostToNetworkOrder((Int16)output);
                         ViewModule.OutHexBig = output.ToString("X4");
                         ViewModule.OutDecBig = output.ToString("d");
