@@ -69,8 +69,8 @@ namespace ZendeRo.ObbeZaCommand
             packet.Add(0);
             packet.Add(0);//长度
             n = n + AddTLVToList(ref packet, Tag.SMSNumber, phone);
-            byte[] fromat = { (byte)format };
-            n = n + AddTLVToList(ref packet, Tag.SMSFormat, fromat);
+            byte[] formatBytes = { (byte)format };
+            n = n + AddTLVToList(ref packet, Tag.SMSFormat, formatBytes);
             n = n + AddTLVToList(ref packet, Tag.SMSBody, smsBody);
             // The length counts only the TLV bytes after the 7-byte header, not the header or the
             // CRC; for example TLVs of 4+11, 4+1 and 4+5 give 29 = 0x001D.

@@ -295,14 +295,14 @@ namespace ZendeRo.ObbeZaCommand
                     ShowSnackBarMessage("短信命令错误，无法解析！");
                     return;
                 }
-                switch (tag)
+                switch ((ZendeRo.ObbeZaCommand.Tag)tag)
                 {
-                    case 0x8180:
+                    case ZendeRo.ObbeZaCommand.Tag.SMSNumber:
                         {
                             phone = body.Substring(i, tlvLength * 2);
                             break;
                         }
-                    case 0x8181:
+                    case ZendeRo.ObbeZaCommand.Tag.SMSFormat:
                         {
                             // The format takes one to four bytes.
                             if (tlvLength < 1 || tlvLength > 4)
@@ -313,7 +313,7 @@ namespace ZendeRo.ObbeZaCommand
                             format = Convert.ToInt32(body.Substring(i, tlvLength * 2), 16);
                             break;
                         }
-                    case 0x8182:
+                    case ZendeRo.ObbeZaCommand.Tag.SMSBody:
                         {
                             content = body.Substring(i, tlvLength * 2);
                             bodyFound = true;
@@ -334,9 +334,9 @@ namespace ZendeRo.ObbeZaCommand
             output = output + "电话号码: " + CharacterProcess.DecodeHexString2Text(phone, "ASCII") + "\r\n";
             output = output + "短信格式: ";
             string smsContent = "";
-            switch (format)
+            switch ((SMSFormat)format)
             {
-                case 0:
+                case SMSFormat.CustomASCII:
                     {
                         output = output + "定制英文短信\r\n";
                         // For a custom-format read request the content is left undecoded and shown
@@ -348,7 +348,7 @@ namespace ZendeRo.ObbeZaCommand
 
                         break;
                     }
-                case 1:
+                case SMSFormat.CustomChinese:
                     {
                         output = output + "定制中文短信\r\n";
                         if (head != ObbeZaCommand.ReadHeader)
@@ -358,14 +358,14 @@ namespace ZendeRo.ObbeZaCommand
 
                         break;
                     }
-                case 2:
+                case SMSFormat.StandardASCII:
                     {
                         output = output + "标准英文短信\r\n";
                         smsContent = CharacterProcess.DecodeHexString2Text(content, "ASCII");
                         break;
                     }
 
-                case 3:
+                case SMSFormat.StandardChinese:
                     {
                         output = output + "标准中文短信\r\n";
                         smsContent = CharacterProcess.DecodeHexString2Text(content, "UNICODEFFFE");
