@@ -35,15 +35,14 @@ namespace ZendeRo.PDUCoder
         const int RECEIVER_MMS_BIT = 2;
         const int RECEIVER_MTI_BIT = 0;
 
-        private void ShowWarnningMessage(string msg)
+        private void ShowWarningMessage(string msg)
         {
             ZendeRo.MessageDialog.Message.Show("警告", msg, ZendeRo.MessageDialog.MessageButton.OK);
         }
 
         private string PackageLine(string header , string content)
         {
-            string line = header + (header.Length >= 11 ? "\t\u0008:\t\u0008" : "") + content + "\r\n";
-            return line;
+            return header + (header.Length >= 11 ? "\t\u0008:\t\u0008" : "") + content + "\r\n";
         }
 
         private string PackageSCA(string sca)
@@ -227,7 +226,7 @@ namespace ZendeRo.PDUCoder
                     DebugOutput.WriteLine("短信内容，编码字节流: " + CharacterProcess.BytesToHexString(Contentbytes));
                     if (SMSContentLen != Contentbytes.Length + UDHLen + 1)
                     {
-                        ShowWarnningMessage("短信内容编码可能错误。");
+                        ShowWarningMessage("短信内容编码可能错误。");
                     }
 
                     try
@@ -271,13 +270,13 @@ namespace ZendeRo.PDUCoder
 
                     if (null == ContentBytes)
                     {
-                        ShowWarnningMessage("无法解析短信内容，编码可能错误。");
+                        ShowWarningMessage("无法解析短信内容，编码可能错误。");
                         return true ;
                     }
 
                     if (SMSContentLen != ContentBytes.Length + UDHLen + 1 + (7 - (UDHLen + 1)))
                     {
-                        ShowWarnningMessage("短信内容编码可能错误。");
+                        ShowWarningMessage("短信内容编码可能错误。");
                     }
 
                     try
@@ -321,13 +320,13 @@ namespace ZendeRo.PDUCoder
 
                     if (null == ContentBytes)
                     {
-                        ShowWarnningMessage("无法解析短信内容，编码可能错误。");
+                        ShowWarningMessage("无法解析短信内容，编码可能错误。");
                         return true;
                     }
 
                     if (SMSContentLen != ContentBytes.Length)
                     {
-                        ShowWarnningMessage("短信内容编码可能错误。");
+                        ShowWarningMessage("短信内容编码可能错误。");
                     }
 
                     try
@@ -778,17 +777,17 @@ namespace ZendeRo.PDUCoder
                 {
                     return false;
                 }
-                byte FistOctet = Convert.ToByte(tmp, 16);
+                byte firstOctet = Convert.ToByte(tmp, 16);
                 start += 2;
 
-                int MTi = FistOctet & 0x03;
+                int mti = firstOctet & 0x03;
 
                 // 不带短信中心号码的PDU
-                if (1 == MTi)
+                if (1 == mti)
                 {
                     res = DecodeSendWithoutSCA(pdu.Substring(2));
                 }
-                else if (0 == MTi)
+                else if (0 == mti)
                 {
                     res = DecodeReceiveWithoutSCA(pdu.Substring(2));
                 }
@@ -852,19 +851,19 @@ namespace ZendeRo.PDUCoder
 
             if (string.IsNullOrEmpty(smsContent))
             {
-                ShowWarnningMessage("请输入短信内容.");
+                ShowWarningMessage("请输入短信内容.");
                 return tpdus;
             }
 
             if (!CheckPhoneNumber(scaNumber))
             {
-                ShowWarnningMessage("短信中心号码非法.");
+                ShowWarningMessage("短信中心号码非法.");
                 return tpdus;
             }
 
             if (!CheckPhoneNumber(phoneNumber))
             {
-                ShowWarnningMessage("目的号码号码非法.");
+                ShowWarningMessage("目的号码号码非法.");
                 return tpdus;
             }
 
@@ -947,13 +946,13 @@ namespace ZendeRo.PDUCoder
 
             if (string.IsNullOrEmpty(smsContent))
             {
-                ShowWarnningMessage("请输入短信内容.");
+                ShowWarningMessage("请输入短信内容.");
                 return tpdus;
             }
 
             if (!CheckPhoneNumber(phoneNumber))
             {
-                ShowWarnningMessage("目的号码号码非法.");
+                ShowWarningMessage("目的号码号码非法.");
                 return tpdus;
             }
 
@@ -1036,7 +1035,7 @@ namespace ZendeRo.PDUCoder
             return tpdus;
         }
 
-        private void ShowWarnningMessage(string msg)
+        private void ShowWarningMessage(string msg)
         {
             ZendeRo.MessageDialog.Message.Show("警告", msg, ZendeRo.MessageDialog.MessageButton.OK);
         }
@@ -1117,22 +1116,22 @@ namespace ZendeRo.PDUCoder
         private string PackageDA(string number)
         {
             string phoneNumber = "";
-            string numberTpye;
+            string numberType;
             if (number.Substring(0, 1) == "+")
             {
                 phoneNumber = number.Substring(1 , number.Length - 1);
-                numberTpye = "91";
+                numberType = "91";
             }
             else
             {
                 phoneNumber = number;
-                numberTpye = "81";
+                numberType = "81";
             }
 
             string numberLen = string.Format("{0:X2}", phoneNumber.Length);
             string numberPDU = StringNumberToPDUAddr(phoneNumber);
 
-            return numberLen + numberTpye + numberPDU;
+            return numberLen + numberType + numberPDU;
         }
 
         private int PackageUD(byte[] data, ref string ud, string dcs, int longSMSTotal, int longSMSIdx)
@@ -1190,7 +1189,7 @@ namespace ZendeRo.PDUCoder
             string tpdu = "";
 
             // 包含第一字节、MR、DA、pid、DCS。
-            string nr = "00";
+            string mr = "00";
 
             // DA
             string da = PackageDA(daNumber);
@@ -1236,7 +1235,7 @@ namespace ZendeRo.PDUCoder
                 UD_Len = PackageUD(data, ref ud, _dcs);
             }
 
-            tpdu = string.Format("{0:X2}", firstByte) + nr + da + pid + string.Format("{0:X2}", _dcsHex) + string.Format("{0:X2}", UD_Len) + ud;
+            tpdu = string.Format("{0:X2}", firstByte) + mr + da + pid + string.Format("{0:X2}", _dcsHex) + string.Format("{0:X2}", UD_Len) + ud;
 
             return new PDUEnCodingResult(tpdu.Length / 2, (string.IsNullOrEmpty(tpdu_sca) ? "00" : tpdu_sca) + tpdu);
         }

@@ -374,12 +374,12 @@ namespace ZendeRo.PDUCoder
             }
             if (resultList != null && resultList.Count > 0)
             {
-                foreach (PDUEnCodingResult temp in resultList)
+                foreach (PDUEnCodingResult result in resultList)
                 {
                     // Each part is preceded by its send command, e.g. TPDU_Len 23 gives
                     // "\r\nAT+CMGS=23\r\n" followed by that part's PDU hex.
-                    this.ViewModule.Output += string.Format("\r\nAT+CMGS={0:D}\r\n", temp.TPDU_Len);
-                    this.ViewModule.Output += temp.TPDU;
+                    this.ViewModule.Output += string.Format("\r\nAT+CMGS={0:D}\r\n", result.TPDU_Len);
+                    this.ViewModule.Output += result.TPDU;
                 }
                 ShowSnackBarMessage("PDU短信编码成功！");
             }

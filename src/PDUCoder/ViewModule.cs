@@ -126,16 +126,16 @@ namespace ZendeRo.PDUCoder
                 OnPropertyChanged("ToolTip");
             }
         }
-        private SolidColorBrush _lableColor = SystemColors.AppWorkspaceBrush;
+        private SolidColorBrush _labelColor = SystemColors.AppWorkspaceBrush;
         public SolidColorBrush LabelColor
         {
             get
             {
-                return _lableColor;
+                return _labelColor;
             }
             set
             {
-                _lableColor = value;
+                _labelColor = value;
                 OnPropertyChanged("LabelColor");
             }
         }
